@@ -44,6 +44,28 @@ namespace Sims2Pack_Installer
 			this.ReloadFiles(true);
 		}
 
+		/// <summary>
+		/// Loads a folder's .package (enabled) and .off (disabled) files, with its subfolders'
+		/// when recursive, and fills the list with them.
+		/// </summary>
+		public S2CINPackageDirectory(string path, ListView list, bool recursive)
+		{
+			_pcEvent = delegate { };
+			dataControl.enabledPath = path;
+			dataControl.packages = new Hashtable();
+			objects = new Hashtable();
+			this.ReloadFiles(recursive);
+
+			S2CPackage.browsePath = path;
+			Config.updatingFilelist = true;
+			list.Items.Clear();
+			for (int i = 0; i < nFiles; i++)
+			{
+				list.Items.Add(this[i].GetItem());
+			}
+			Config.updatingFilelist = false;
+		}
+
 		private S2CPackage this[int index]
 		{
 			get { return dataControl.files[index]; }
@@ -269,6 +291,7 @@ namespace Sims2Pack_Installer
 
 			//now load package files
 			this.ProcessFiles();
+			nFiles = dataControl.files.Count;
 		}
 
 		public string GetFileName(int index)

@@ -23,7 +23,7 @@ namespace Sims2Pack_Installer
 		/// <summary>
 		/// The arguments this software took when launched.
 		/// </summary>
-		private static string[] _arguments;
+		private static string[] _arguments = new string[0];
 		/// <summary>
 		/// The mode of this software.
 		/// True - it is in install mode.
@@ -65,7 +65,7 @@ namespace Sims2Pack_Installer
 		/// <summary>
 		/// The Sims2Folder chosen.
 		/// </summary>
-		private S2CIPackageDirectory	fS2Folder	=null;
+		private S2CINPackageDirectory	fS2Folder	=null;
 		/// <summary>
 		/// A sorter of lists.
 		/// </summary>
@@ -552,6 +552,7 @@ namespace Sims2Pack_Installer
 			resources.ApplyResources(this.labelGoToWebsite, "labelGoToWebsite");
 			this.labelGoToWebsite.Name = "labelGoToWebsite";
 			this.labelGoToWebsite.Tag = "";
+			this.labelGoToWebsite.Click += new System.EventHandler(this.labelGoToWebsite_Click);
 			// 
 			// labelAuthor
 			// 
@@ -942,6 +943,7 @@ namespace Sims2Pack_Installer
 		{
 			comboBoxDir.Items.Clear();
 			menuItemMoveToDownloads.MenuItems.Clear();
+			menuItemMoveToDownloads.MenuItems.Add(menuItemMoveToDownloadsRoot);
 
 			// An empty UserFolder means the game folder was not found. Then only "Browse..." is
 			// offered.
@@ -1607,7 +1609,7 @@ namespace Sims2Pack_Installer
 				labelType.Text = dir.Replace(Path.DirectorySeparatorChar.ToString(), "");
 				// A new directory object replaces the previous one and refills filesList. The
 				// subfolder checkbox decides whether subfolders are included.
-				fS2Folder = new S2CIPackageDirectory(path, filesList, checkBoxRecursive.Checked);
+				fS2Folder = new S2CINPackageDirectory(path, filesList, checkBoxRecursive.Checked);
 	
 				labelNumItems.Text = "Number of packages: " + fS2Folder.nFiles;
 				currentBrowsePath = path;
