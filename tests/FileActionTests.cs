@@ -1,0 +1,87 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Sims2Pack_Installer;
+using Xunit;
+using S = S2.Sims2Directories;
+
+public class FileActionTests
+{
+	[Fact]
+	public void DisablingAndEnablingRenamesTheFilesAndTicks()
+	{
+		ListView list;
+		using (WinFormMain form = BrowseTests.BrowseDownloads(out list))
+		{
+			BrowseTests.Row(list, "chair.package").Selected = true;
+			BrowseTests.Row(list, "junk.package").Selected = true;
+
+			Build.Call(form, "menuItemDisable_Click", null, null);
+			Assert.True(File.Exists(S.Downloads + "chair.off") && File.Exists(S.Downloads + "junk.off"));
+			Assert.False(File.Exists(S.Downloads + "chair.package"));
+			Assert.False(BrowseTests.Row(list, "chair.off").Checked || BrowseTests.Row(list, "junk.off").Checked);
+
+			Build.Call(form, "menuItemEnable_Click", null, null);
+			Assert.True(File.Exists(S.Downloads + "chair.package") && File.Exists(S.Downloads + "junk.package"));
+			Assert.True(BrowseTests.Row(list, "chair.package").Checked && BrowseTests.Row(list, "junk.package").Checked);
+		}
+	}
+
+	[Fact]
+	public void MovingPutsTheFilesIntoTheChosenFolder()
+	{
+		ListView list;
+		using (WinFormMain form = BrowseTests.BrowseDownloads(out list))
+		{
+			BrowseTests.Row(list, "chair.package").Selected = true;
+			Build.Call(form, "menuItemMoveToDownloads_Click", new MenuItem("Sub"), null);
+			Assert.True(File.Exists(S.Downloads + "Sub/chair.package"));
+			Assert.Equal("Sub", BrowseTests.Row(list, "chair.package").SubItems[5].Text);
+
+			BrowseTests.Row(list, "house.off").Selected = true;
+			Build.Call(form, "menuItemMoveToDownloads_Click", new MenuItem("Root"), null);
+			Assert.True(File.Exists(S.Downloads + "house.off") && !File.Exists(S.Downloads + "Sub/house.off"));
+			Assert.Equal(new[] { "Root", "Sub" }, ((MenuItem) Build.Get(form, "menuItemMoveToDownloads")).MenuItems.Cast<MenuItem>().Select(m => m.Text));
+		}
+	}
+
+	[Fact]
+	public void RenamingAndDeletingActOnTheFile()
+	{
+		ListView list;
+		using (WinFormMain form = BrowseTests.BrowseDownloads(out list))
+		{
+			S2CPackage chair = (S2CPackage) BrowseTests.Row(list, "chair.package").Tag;
+			chair.Rename("seat.package");
+			Assert.Equal("seat.package", chair.GetItem().SubItems[4].Text);
+			Assert.True(File.Exists(S.Downloads + "seat.package"));
+
+			chair.Remove();
+			Assert.False(File.Exists(S.Downloads + "seat.package"));
+		}
+	}
+
+	[Fact]
+	public void RenamingOrMovingOntoAnExistingFileAsksFirst()
+	{
+		ListView list;
+		using (WinFormMain form = BrowseTests.BrowseDownloads(out list))
+		{
+			Answer refuse = new Answer(false);
+			Config.fileExistsWarningDialog = refuse;
+			S2CPackage copy = (S2CPackage) BrowseTests.Row(list, "chair copy.package").Tag;
+			File.WriteAllText(S.Downloads + "Sub/chair copy.package", "keep");
+
+			copy.Rename("junk.package");
+			copy.MoveTo(S.Downloads + "Sub");
+			Assert.Equal(2, refuse.asked);
+			Assert.Equal(3, new FileInfo(S.Downloads + "junk.package").Length);
+			Assert.Equal("keep", File.ReadAllText(S.Downloads + "Sub/chair copy.package"));
+
+			Config.fileExistsWarningDialog = new Answer(true);
+			copy.Rename("junk.package");
+			Assert.False(File.Exists(S.Downloads + "chair copy.package"));
+			Assert.Equal(copy.md5, new S2CPackage(File.ReadAllBytes(S.Downloads + "junk.package"), "j").md5);
+		}
+	}
+}
