@@ -50,6 +50,7 @@ namespace Sims2Pack_Installer
 			{
 				folder = Config.tempFolder + Path.GetFileNameWithoutExtension(path);
 				if (Directory.Exists(folder)) Directory.Delete(folder, true);
+				Directory.CreateDirectory(folder);
 				using (IArchive archive = ArchiveFactory.Open(path))
 				{
 					foreach (IArchiveEntry entry in archive.Entries)
