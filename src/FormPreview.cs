@@ -20,6 +20,7 @@ namespace Sims2Pack_Installer
 			ClientSize = new Size(260, 260);
 			FormBorderStyle = FormBorderStyle.SizableToolWindow;
 			ShowInTaskbar = false;
+			StartPosition = FormStartPosition.Manual;
 			pictureBox.Dock = DockStyle.Fill;
 			pictureBox.SizeMode = PictureBoxSizeMode.Zoom;
 			Controls.Add(pictureBox);
@@ -31,7 +32,11 @@ namespace Sims2Pack_Installer
 			shown.AddRange(textures);
 			current = 0;
 			ShowCurrent();
-			if (!Visible) Show();
+			if (!Visible)
+			{
+				if (ActiveForm != null) Location = new Point(ActiveForm.Right, ActiveForm.Top);
+				Show();
+			}
 		}
 
 		public void Clear()

@@ -38,12 +38,10 @@ namespace Sims2Pack_Installer
 			{
 				packages.Clear();
 			}
-			Config.updatingFilelist = true;
 			foreach (S2CPackage package in packages)
 			{
 				list.Items.Add(package.GetItem());
 			}
-			Config.updatingFilelist = false;
 		}
 
 		/// <summary>

@@ -23,6 +23,12 @@ public static class Build
 	/// <summary>A package with index version 7.1; compressed resources are listed in a DIR resource.</summary>
 	public static byte[] Package(bool compressed, params Res[] resources)
 	{
+		return Package(1, compressed, resources);
+	}
+
+	/// <summary>Index version 2 gives every index and DIR entry a resource id.</summary>
+	public static byte[] Package(uint indexVersion, bool compressed, params Res[] resources)
+	{
 		List<Res> all = new List<Res>(resources);
 		MemoryStream dir = new MemoryStream();
 		if (compressed)
@@ -31,7 +37,9 @@ public static class Build
 			foreach (Res r in resources)
 			{
 				all.Add(new Res(r.Type, r.Instance, Compress(r.Data)));
-				Write(dir, r.Type, 1, r.Instance, (uint) r.Data.Length);
+				Write(dir, r.Type, 1, r.Instance);
+				if (indexVersion == 2) Write(dir, 7);
+				Write(dir, (uint) r.Data.Length);
 			}
 			all.Add(new Res(0xE86B1EEF, 0, dir.ToArray()));
 		}
@@ -39,7 +47,9 @@ public static class Build
 		body.Write(new byte[96], 0, 96);
 		foreach (Res r in all)
 		{
-			Write(index, r.Type, 1, r.Instance, (uint) body.Position, (uint) r.Data.Length);
+			Write(index, r.Type, 1, r.Instance);
+			if (indexVersion == 2) Write(index, 7);
+			Write(index, (uint) body.Position, (uint) r.Data.Length);
 			body.Write(r.Data, 0, r.Data.Length);
 		}
 		byte[] header = new byte[96];
@@ -49,7 +59,7 @@ public static class Build
 		BitConverter.GetBytes(all.Count).CopyTo(header, 36);
 		BitConverter.GetBytes((int) body.Position).CopyTo(header, 40);
 		BitConverter.GetBytes((int) index.Length).CopyTo(header, 44);
-		BitConverter.GetBytes(1).CopyTo(header, 60);
+		BitConverter.GetBytes(indexVersion).CopyTo(header, 60);
 		index.WriteTo(body);
 		byte[] raw = body.ToArray();
 		header.CopyTo(raw, 0);

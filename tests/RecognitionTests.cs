@@ -91,6 +91,14 @@ public class RecognitionTests
 	}
 
 	[Fact]
+	public void IndexVersion2PackagesWithResourceIdsAreRead()
+	{
+		S2CPackage lot = new S2CPackage(Build.Package(2, true, new R(0x484F5553, 1, new byte[8]), new R(0x53545223, 2630, Build.Strings("House"))), "lot.package");
+
+		Assert.Equal(new[] { "Lot", "House" }, new[] { lot.type, lot.info.name });
+	}
+
+	[Fact]
 	public void UnknownEmptyAndUnreadablePackagesSaySo()
 	{
 		S2CPackage unknown = new S2CPackage(Build.Package(false, new R(0x12345678, 1, new byte[8])), "a.package");
