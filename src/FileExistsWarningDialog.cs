@@ -1,4 +1,3 @@
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Sims2Pack_Installer
@@ -8,27 +7,14 @@ namespace Sims2Pack_Installer
 	/// </summary>
 	public class FileExistsWarningDialog : Form
 	{
-		private Label labelMessage = new Label();
+		private Label labelMessage;
 
 		public FileExistsWarningDialog()
 		{
-			Text = "File exists";
-			ClientSize = new Size(420, 110);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			StartPosition = FormStartPosition.CenterParent;
-			MaximizeBox = MinimizeBox = false;
-			labelMessage.SetBounds(12, 12, 396, 50);
-			Button buttonYes = new Button();
-			buttonYes.Text = "Overwrite";
-			buttonYes.DialogResult = DialogResult.Yes;
-			buttonYes.SetBounds(232, 72, 85, 26);
-			Button buttonNo = new Button();
-			buttonNo.Text = "Skip";
-			buttonNo.DialogResult = DialogResult.No;
-			buttonNo.SetBounds(323, 72, 85, 26);
-			Controls.AddRange(new Control[] { labelMessage, buttonYes, buttonNo });
-			AcceptButton = buttonNo;
-			CancelButton = buttonNo;
+			Util.SetUpDialog(this, "File exists", 420, 110);
+			labelMessage = Util.AddLabel(this, "", 12, 12, 396, 50);
+			Util.AddButton(this, "Overwrite", DialogResult.Yes, 242, 72);
+			AcceptButton = CancelButton = Util.AddButton(this, "Skip", DialogResult.No, 328, 72);
 		}
 
 		/// <summary>

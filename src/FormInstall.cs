@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 using S = S2.Sims2Directories;
 
@@ -28,42 +27,25 @@ namespace Sims2Pack_Installer
 			installDir = toTeleport ? S.Teleport : S.Downloads;
 			generateImport = toTeleport;
 
-			Text = "Install " + type;
-			ClientSize = new Size(420, 200);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			StartPosition = FormStartPosition.CenterParent;
-			MaximizeBox = MinimizeBox = false;
+			Util.SetUpDialog(this, "Install " + type, 420, 200);
 			radioDefault.Text = "Default install";
 			radioDefault.Checked = true;
 			radioDefault.SetBounds(12, 10, 396, 20);
 			radioCustom.Text = "Install with these settings:";
 			radioCustom.SetBounds(12, 34, 396, 20);
-			Label labelDir = new Label();
-			labelDir.Text = "Folder:";
-			labelDir.SetBounds(30, 64, 70, 18);
+			Util.AddLabel(this, "Folder:", 30, 64, 70, 18);
 			textBoxDir.Text = installDir;
 			textBoxDir.SetBounds(100, 62, 308, 20);
-			Label labelExtension = new Label();
-			labelExtension.Text = "Extension:";
-			labelExtension.SetBounds(30, 92, 70, 18);
+			Util.AddLabel(this, "Extension:", 30, 92, 70, 18);
 			textBoxExtension.Text = extension;
 			textBoxExtension.SetBounds(100, 90, 100, 20);
 			checkBoxImport.Text = "Write an import file";
 			checkBoxImport.Checked = generateImport;
 			checkBoxImport.SetBounds(30, 118, 300, 20);
-			Button buttonOK = new Button();
-			buttonOK.Text = "OK";
-			buttonOK.DialogResult = DialogResult.OK;
-			buttonOK.SetBounds(242, 162, 80, 26);
-			buttonOK.Click += new EventHandler(buttonOK_Click);
-			Button buttonCancel = new Button();
-			buttonCancel.Text = "Cancel";
-			buttonCancel.DialogResult = DialogResult.Cancel;
-			buttonCancel.SetBounds(328, 162, 80, 26);
-			Controls.AddRange(new Control[] { radioDefault, radioCustom, labelDir, textBoxDir, labelExtension,
-				textBoxExtension, checkBoxImport, buttonOK, buttonCancel });
-			AcceptButton = buttonOK;
-			CancelButton = buttonCancel;
+			Controls.AddRange(new Control[] { radioDefault, radioCustom, textBoxDir, textBoxExtension, checkBoxImport });
+			AcceptButton = Util.AddButton(this, "OK", DialogResult.OK, 242, 162);
+			((Button) AcceptButton).Click += new EventHandler(buttonOK_Click);
+			CancelButton = Util.AddButton(this, "Cancel", DialogResult.Cancel, 328, 162);
 		}
 
 		private void buttonOK_Click(object sender, EventArgs e)

@@ -1,4 +1,3 @@
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Sims2Pack_Installer
@@ -12,26 +11,13 @@ namespace Sims2Pack_Installer
 
 		public FormNew()
 		{
-			Text = "New Sims2Pack";
-			ClientSize = new Size(400, 200);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			StartPosition = FormStartPosition.CenterParent;
-			MaximizeBox = MinimizeBox = false;
-			Label label = new Label();
-			label.Text = "Description:";
-			label.SetBounds(12, 10, 376, 18);
+			Util.SetUpDialog(this, "New Sims2Pack", 400, 200);
+			Util.AddLabel(this, "Description:", 12, 10, 376, 18);
 			textBoxDescription.Multiline = true;
 			textBoxDescription.SetBounds(12, 30, 376, 124);
-			Button buttonOK = new Button();
-			buttonOK.Text = "OK";
-			buttonOK.DialogResult = DialogResult.OK;
-			buttonOK.SetBounds(222, 164, 80, 26);
-			Button buttonCancel = new Button();
-			buttonCancel.Text = "Cancel";
-			buttonCancel.DialogResult = DialogResult.Cancel;
-			buttonCancel.SetBounds(308, 164, 80, 26);
-			Controls.AddRange(new Control[] { label, textBoxDescription, buttonOK, buttonCancel });
-			CancelButton = buttonCancel;
+			Controls.Add(textBoxDescription);
+			Util.AddButton(this, "OK", DialogResult.OK, 222, 164);
+			CancelButton = Util.AddButton(this, "Cancel", DialogResult.Cancel, 308, 164);
 		}
 
 		public string description

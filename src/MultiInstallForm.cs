@@ -19,12 +19,12 @@ namespace Sims2Pack_Installer
 		internal ArrayList files = new ArrayList();
 		internal Label labelStatus = new Label();
 		private ListBox listFiles = new ListBox();
-		private Button buttonInstall = new Button();
+		private Button buttonInstall;
 
 		public MultiInstallForm(string path)
 		{
 			Config.LoadConfig();
-			Text = "Sims2Pack Clean Installer - " + Path.GetFileName(path.TrimEnd(Path.DirectorySeparatorChar));
+			Text = "Install all: " + Path.GetFileName(path.TrimEnd(Path.DirectorySeparatorChar));
 			ClientSize = new Size(480, 360);
 			StartPosition = FormStartPosition.CenterScreen;
 			labelStatus.Dock = DockStyle.Top;
@@ -33,15 +33,10 @@ namespace Sims2Pack_Installer
 			Panel panelButtons = new Panel();
 			panelButtons.Dock = DockStyle.Bottom;
 			panelButtons.Height = 40;
-			buttonInstall.Text = "Install";
-			buttonInstall.SetBounds(304, 8, 80, 26);
+			buttonInstall = Util.AddButton(panelButtons, "Install", DialogResult.None, 304, 8);
 			buttonInstall.Click += new EventHandler(buttonInstall_Click);
-			Button buttonCancel = new Button();
-			buttonCancel.Text = "Cancel";
-			buttonCancel.DialogResult = DialogResult.Cancel;
-			buttonCancel.SetBounds(390, 8, 80, 26);
+			Button buttonCancel = Util.AddButton(panelButtons, "Cancel", DialogResult.Cancel, 390, 8);
 			buttonCancel.Click += new EventHandler(buttonCancel_Click);
-			panelButtons.Controls.AddRange(new Control[] { buttonInstall, buttonCancel });
 			Controls.AddRange(new Control[] { listFiles, panelButtons, labelStatus });
 			CancelButton = buttonCancel;
 
@@ -105,7 +100,7 @@ namespace Sims2Pack_Installer
 		private void buttonInstall_Click(object sender, EventArgs e)
 		{
 			buttonInstall.Enabled = false;
-			MessageBox.Show(Install(), "Sims2Pack Clean Installer", MessageBoxButtons.OK, MessageBoxIcon.Information);
+			MessageBox.Show(Install(), "Installed", MessageBoxButtons.OK, MessageBoxIcon.Information);
 			Close();
 		}
 

@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -14,22 +13,13 @@ namespace Sims2Pack_Installer
 	/// </summary>
 	public class UpdateForm : Form
 	{
-		private Label labelResult = new Label();
+		private Label labelResult;
 
 		public UpdateForm()
 		{
-			Text = "Check for updates";
-			ClientSize = new Size(400, 130);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			StartPosition = FormStartPosition.CenterParent;
-			MaximizeBox = MinimizeBox = false;
-			labelResult.SetBounds(12, 12, 376, 74);
-			Button buttonOK = new Button();
-			buttonOK.Text = "OK";
-			buttonOK.DialogResult = DialogResult.OK;
-			buttonOK.SetBounds(308, 94, 80, 26);
-			Controls.AddRange(new Control[] { labelResult, buttonOK });
-			AcceptButton = buttonOK;
+			Util.SetUpDialog(this, "Check for updates", 400, 130);
+			labelResult = Util.AddLabel(this, "", 12, 12, 376, 74);
+			AcceptButton = Util.AddButton(this, "OK", DialogResult.OK, 308, 94);
 		}
 
 		public void StartWebUpdate(string lastUpdate, string version)
