@@ -125,15 +125,14 @@ namespace Sims2Pack_Installer
 				{
 					try
 					{
-						Image image = null;
 						if ((packed.Type == 0x856DDBAC) || (packed.Type == 0x0C7E9A76))
 						{
-							image = S2CTexture.Picture(packed.Data);
+							Image image = S2CTexture.Picture(packed.Data);
 							if (image != null) pictures.Add(image);
 						}
 						else if (packed.Type == 0x1C4A276C)
 						{
-							image = S2CTexture.Texture(packed.Data);
+							Image image = S2CTexture.Texture(packed.Data);
 							if (image != null) textureImages.Add(image);
 						}
 					}
@@ -206,7 +205,7 @@ namespace Sims2Pack_Installer
 		public ListViewItem GetItem()
 		{
 			string subfolder = "", date = "";
-			if (File.Exists(fileName))
+			if (raw == null)
 			{
 				subfolder = Path.GetDirectoryName(fileName);
 				string root = browsePath.TrimEnd(Path.DirectorySeparatorChar);
