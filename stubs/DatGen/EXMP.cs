@@ -16,7 +16,6 @@ namespace DatGen.Types.TS2
 
 		public override void Load(byte[] data)
 		{
-			base.Load(data);
 			Properties = new EXMPPropertyList();
 			if (data.Length >= 4 && BitConverter.ToUInt32(data, 0) == 0xCBE750E0)
 				LoadBinary(data);

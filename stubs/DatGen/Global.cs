@@ -12,7 +12,6 @@ namespace DatGen.Types.TS2
 
 		public override void Load(byte[] data)
 		{
-			base.Load(data);
 			int length = Math.Min(data[64], data.Length - 65);
 			Data = Encoding.ASCII.GetString(data, 65, length);
 		}

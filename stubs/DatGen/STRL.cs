@@ -11,7 +11,6 @@ namespace DatGen.Types.TS2
 
 		public override void Load(byte[] data)
 		{
-			base.Load(data);
 			Languages = new STRLLanguageList();
 			int count = BitConverter.ToUInt16(data, 66);
 			int pos = 68;

@@ -4,11 +4,8 @@ namespace DatGen.DBPF.IO
 {
 	public class Unknown
 	{
-		public byte[] RawData;
-
 		public virtual void Load(byte[] data)
 		{
-			RawData = data;
 		}
 
 		/// <summary>Reads a zero-terminated UTF-8 string starting at pos, moving pos past the zero.</summary>

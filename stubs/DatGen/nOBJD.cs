@@ -11,7 +11,6 @@ namespace DatGen.Types.TS2
 
 		public override void Load(byte[] data)
 		{
-			base.Load(data);
 			Data = new nOBJDData();
 			Data.Name = Encoding.UTF8.GetString(data, 0, 64).TrimEnd('\0');
 			Data.Type = BitConverter.ToUInt16(data, 82);
