@@ -15,6 +15,7 @@ namespace Sims2Pack_Installer
 			labelMessage = Util.AddLabel(this, "", 12, 12, 396, 50);
 			Util.AddButton(this, "Overwrite", DialogResult.Yes, 242, 72);
 			AcceptButton = CancelButton = Util.AddButton(this, "Skip", DialogResult.No, 328, 72);
+			ActiveControl = (Control) AcceptButton;
 		}
 
 		/// <summary>

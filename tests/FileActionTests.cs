@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Sims2Pack_Installer;
 using Xunit;
@@ -82,6 +83,24 @@ public class FileActionTests
 			copy.Rename("junk.package");
 			Assert.False(File.Exists(S.Downloads + "chair copy.package"));
 			Assert.Equal(copy.md5, new S2CPackage(File.ReadAllBytes(S.Downloads + "junk.package"), "j").md5);
+		}
+	}
+
+	[Fact]
+	public void EnterInTheFileExistsDialogSkips()
+	{
+		ListView list;
+		using (WinFormMain form = BrowseTests.BrowseDownloads(out list))
+		{
+			FileExistsWarningDialog dialog = new FileExistsWarningDialog();
+			Config.fileExistsWarningDialog = dialog;
+			Timer enter = new Timer { Interval = 200 };
+			enter.Tick += (s, e) => { enter.Stop(); typeof(Form).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { Keys.Enter }); };
+			enter.Start();
+
+			((S2CPackage) BrowseTests.Row(list, "chair.package").Tag).Rename("junk.package");
+			Assert.True(File.Exists(S.Downloads + "chair.package"));
+			Assert.Equal(3, new FileInfo(S.Downloads + "junk.package").Length);
 		}
 	}
 }

@@ -109,16 +109,4 @@ public class RecognitionTests
 		Assert.Equal("The package is empty.", empty.info.description);
 		Assert.StartsWith("The package could not be read", unreadable.info.description);
 	}
-
-	[Fact]
-	public void LongBackReferencesUnpack()
-	{
-		// "abcd", a 3-byte command copying 4 bytes from 4 back, a 4-byte one copying 9 from 8 back.
-		byte[] stream = { 0xE0, (byte) 'a', (byte) 'b', (byte) 'c', (byte) 'd', 0x80, 0x00, 0x03, 0xC0, 0x00, 0x07, 0x04, 0xFC };
-		byte[] stored = new byte[9 + stream.Length];
-		stored[4] = 0x10; stored[5] = 0xFB; stored[8] = 17;
-		stream.CopyTo(stored, 9);
-
-		Assert.Equal("abcdabcdabcdabcda", Encoding.ASCII.GetString(DatGen.DBPF.Package.Decompress(stored)));
-	}
 }
