@@ -992,6 +992,7 @@ namespace Sims2Pack_Installer
 				menuItemEnable.Enabled = true;
 				menuItemRemove.Enabled = true;
 				menuItemMoveTo.Enabled = true;
+				menuItemAddToDB.Enabled = true;
 			}
 			else
 			{
@@ -1154,12 +1155,23 @@ namespace Sims2Pack_Installer
 		}
 
 		/// <summary>
-		/// Handler for the add-to-database menu items; it does nothing.
+		/// Handler for the add-to-database menu items. Each selected package is recorded in
+		/// localpackages.txt with the author, email and url of the devMode file.
 		/// </summary>
 		/// <param name="sender">The menu item clicked.</param>
 		/// <param name="e">Event arguments.</param>
 		private void menuItemAddToDB_Click(object sender, System.EventArgs e)
 		{
+			foreach (ListViewItem item in filesList.SelectedItems)
+			{
+				S2CPackage package = item.Tag as S2CPackage;
+				if (package == null) continue;
+
+				if (devauthor != null) package.info.author = devauthor;
+				if (devemail != null) package.info.email = devemail;
+				if (devurl != null) package.info.url = devurl;
+				Config.packageDescription.Add(package.md5, package.info);
+			}
 		}
 	
 		/// <summary>

@@ -103,4 +103,32 @@ public class FileActionTests
 			Assert.Equal(3, new FileInfo(S.Downloads + "junk.package").Length);
 		}
 	}
+
+	[Fact]
+	public void AddingToTheDatabaseRecordsTheDevModeDetails()
+	{
+		string devMode = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "devMode");
+		File.WriteAllLines(devMode, new[] { "db", "Some Author", "author@example.org", "www.example.org" });
+		ListView list;
+		try
+		{
+			using (WinFormMain form = BrowseTests.BrowseDownloads(out list))
+			{
+				string localPackages = Path.Combine(S.UserFolder, "localpackages.txt");
+				Config.packageDescription = new S2CIPackageDescription("", localPackages);
+				ListViewItem chair = BrowseTests.Row(list, "chair.package");
+				chair.Selected = true;
+				Assert.True(((MenuItem) Build.Get(form, "menuItemAddToDB")).Enabled);
+
+				Build.Call(form, "menuItemAddToDB_Click", null, null);
+				string md5 = ((S2CPackage) chair.Tag).md5;
+				Assert.Equal(md5 + "\tChair\tSome Author\tauthor@example.org\twww.example.org", string.Join("\t", File.ReadAllLines(localPackages)[1].Split('\t').Take(5)));
+				Assert.Equal("Some Author", new S2CPackage(File.ReadAllBytes(S.Downloads + "chair.package"), "c").info.author);
+			}
+		}
+		finally
+		{
+			File.Delete(devMode);
+		}
+	}
 }
