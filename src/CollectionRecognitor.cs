@@ -24,8 +24,8 @@ namespace Sims2Pack_Installer
 			if (entry.TypeID == 0x46414D49) _family = true;
 			if (entry.TypeID == 0x6C4F359D) _collectionFile = true;
 			// Only the first string of the first language is read here; an entry with no parsed
-			// file leaves the name unset.
-			if ((entry.file != null) && (entry.TypeID == 0x53545223) && (entry.file is DatGen.Types.TS2.STRL)) 
+			// file or no strings leaves the name unset.
+			if ((entry.file != null) && (entry.TypeID == 0x53545223) && (entry.file is DatGen.Types.TS2.STRL) && ((entry.file as DatGen.Types.TS2.STRL).Languages.Count > 0)) 
 			{
 				DatGen.Types.TS2.STRL strl = entry.file as DatGen.Types.TS2.STRL;
 

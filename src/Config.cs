@@ -49,9 +49,8 @@ namespace Sims2Pack_Installer
 					Sims2Directories.UserFolder = saveGamePath;
 				}
 
-				// Convert.ToBoolean accepts only "True" or "False", ignoring case. Other text
-				// throws and ends up in the catch.
-				AutoInstallLotFiles = System.Convert.ToBoolean(ini.ReadValue("CONFIG", "AutoInstallLotFiles", "False"));
+				// Only "True" or "False" is read, ignoring case. Other text counts as False.
+				bool.TryParse(ini.ReadValue("CONFIG", "AutoInstallLotFiles", "False"), out AutoInstallLotFiles);
 
 				string localpkgFile = exePath + Path.DirectorySeparatorChar + "packages.txt";
 				string localpkgFile2 = exePath + Path.DirectorySeparatorChar + "localpackages.txt";

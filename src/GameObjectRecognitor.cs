@@ -78,9 +78,8 @@ namespace Sims2Pack_Installer
 						// значения items приведены к тому, как в Sims2Pack. Он чаще других используется моддерами
 						string name = strl.Languages[langNum].Items[0].Value;
 						if ((name != null) && ("" != name)) pInfo.name = name;
-						// Item 1 is read without a count check, unlike the floor and wall
-						// recognitor.
-						pInfo.description = strl.Languages[langNum].Items[1].Value; //console text
+						if (strl.Languages[langNum].Items.Count > 1)
+							pInfo.description = strl.Languages[langNum].Items[1].Value; //console text
 
 						_catDesc = true;
 					}
@@ -103,7 +102,7 @@ namespace Sims2Pack_Installer
 					int langNum = strl.Languages.IndexOfCode(0x0001);
 					if (langNum == -1)
 						langNum = 0;
-					if(strl.Languages.Count > langNum) 
+					if((strl.Languages.Count > langNum) && (strl.Languages[langNum].Items.Count > 1)) 
 						pInfo._modelName = strl.Languages[langNum].Items[1].Value; //а вдруг я где-то просчитался, так его, чтобы запомнить
 				}
 			}

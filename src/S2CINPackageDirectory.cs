@@ -85,6 +85,8 @@ namespace Sims2Pack_Installer
 
 		private void AddFile(string file, bool _enabled)
 		{
+			// A file that can't be opened throws here, where the caller asks whether to skip it.
+			new FileStream(file, FileMode.Open, FileAccess.Read).Close();
 			if (_enabled)
 				enabled.Add(file);
 			else
@@ -283,9 +285,10 @@ namespace Sims2Pack_Installer
 			enabled = new ArrayList();			
 			disabled = new ArrayList();
 
-			// The file list is rebuilt on every reload, but the md5 table and the objects table
-			// are not cleared.
+			// The file list, the md5 table and the objects table are rebuilt on every reload.
 			dataControl.files = new S2CPackageList();
+			dataControl.packages.Clear();
+			objects.Clear();
 						
 			LoadFilesFromPath(dataControl.enabledPath, true, recursive);
 

@@ -142,9 +142,9 @@ namespace Sims2Pack_Installer
 		{
 			// Loading runs on its own thread so the splash screen can still take the Abort click.
 			loader = new System.Threading.Thread(new System.Threading.ThreadStart(StartLoading));
-			loader.Start();
 			tForm = new DownloadsBrowseForm();
 			tForm.splash = this;
+			loader.Start();
 		}
 
 		public void OnLoadingComplete()

@@ -1092,14 +1092,15 @@ namespace Sims2Pack_Installer
 		{
 			if ((e.KeyCode == Keys.A) && (e.Control))
 			{
-				// The selection handler is detached while all items are selected. Otherwise it
-				// would refresh details and preview once for every item.
+				// The selection handler is detached while all items are selected, and runs once
+				// afterwards. Otherwise it would refresh details and preview once for every item.
 				filesList.SelectedIndexChanged -= listHandler;	
 				for (int i = 0; i < filesList.Items.Count; i++)
 				{
 					filesList.Items[i].Selected = true;
 				}
 				filesList.SelectedIndexChanged += listHandler;
+				listHandler(filesList, EventArgs.Empty);
 			}
 
 			// Left and Right page through the preview images. They are marked handled so the list

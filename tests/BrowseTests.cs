@@ -45,6 +45,18 @@ public class BrowseTests
 	}
 
 	[Fact]
+	public void TheSplashScreenOpensTheBrowserWhenLoadingEnds()
+	{
+		Build.UserFolder();
+		using (SplashScreen splash = new SplashScreen())
+		using (Form browser = (Form) Build.Get(splash, "tForm"))
+		{
+			splash.loader.Join();
+			Assert.True(browser.Visible);
+		}
+	}
+
+	[Fact]
 	public void ChoosingAFolderListsItsPackages()
 	{
 		ListView list;
@@ -60,6 +72,11 @@ public class BrowseTests
 				house.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).Where((t, i) => i != 3));
 			Assert.True(Row(list, "chair.package").Checked);
 			Assert.Equal(new[] { true, true, false }, new[] { "chair.package", "chair copy.package", "junk.package" }.Select(f => ((S2CPackage) Row(list, f).Tag).duplicated));
+			S2CINPackageDirectory folder = (S2CINPackageDirectory) Build.Get(form, "fS2Folder");
+			folder.ReloadFiles(true);
+			S2CPackageList reloaded = (S2CPackageList) Build.Get(Build.Get(folder, "dataControl"), "files");
+			Assert.Equal(new[] { true, true, false }, new[] { "chair.package", "chair copy.package", "junk.package" }
+				.Select(f => reloaded.Cast<S2CPackage>().Single(p => p.fileName.EndsWith("/" + f)).duplicated));
 
 			((CheckBox) Build.Get(form, "checkBoxRecursive")).Checked = false;
 			folders.SelectedIndex = 1;
@@ -93,6 +110,24 @@ public class BrowseTests
 			Assert.True(((Label) Build.Get(form, "labelGoToWebsite")).Visible);
 			Assert.Equal("Best chair", chair.SubItems[1].Text);
 			Assert.Equal(System.Drawing.Color.Red, chair.BackColor);
+		}
+	}
+
+	[Fact]
+	public void AFileThatCantBeOpenedIsSkippedAfterAsking()
+	{
+		ListView list;
+		using (WinFormMain form = BrowseDownloads(out list))
+		using (new FileStream(S.Downloads + "chair.package", FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+		{
+			Timer yes = new Timer { Interval = 200 };
+			yes.Tick += (s, e) => { yes.Stop(); Application.OpenForms.Cast<Form>().Last().DialogResult = DialogResult.Yes; };
+			yes.Start();
+			((ComboBox) Build.Get(form, "comboBoxDir")).SelectedIndex = 1;
+			((ComboBox) Build.Get(form, "comboBoxDir")).SelectedIndex = 0;
+
+			Assert.False(yes.Enabled);
+			Assert.Equal(new[] { "chair copy.package", "house.off", "junk.package" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[4].Text).OrderBy(t => t));
 		}
 	}
 

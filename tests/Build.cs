@@ -199,7 +199,7 @@ public static class Build
 
 	public static object Get(object target, string field)
 	{
-		return target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).GetValue(target);
+		return target.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).GetValue(target);
 	}
 
 	public static void Call(object target, string method, params object[] args)

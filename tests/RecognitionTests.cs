@@ -35,6 +35,8 @@ public class RecognitionTests
 			new object[] { new[] { new R(0x4F424A44, 1, Build.Objd("Chair - obj", 4, 0x1234, 2, 4)), new R(0x43545353, 1, Build.Strings("Chair", "Sit on it")), new R(0x1C4A276C, 1, new byte[8]),
 				new R(0xAC4F8687, 1, new byte[8]), new R(0x7BA3838C, 1, new byte[8]), new R(0xE519C933, 1, new byte[8]), new R(0xFC6EB1F7, 1, new byte[8]) },
 				PackageTypes.ptObject, "Object", "Chair", "Sit on it" },
+			new object[] { new[] { new R(0x4F424A44, 1, Build.Objd("Stool - obj", 4, 0x1234, 2, 4)), new R(0x43545353, 1, Build.Strings("Stool")) },
+				PackageTypes.ptObject, "Object", "Stool", null },
 			new object[] { new[] { new R(0x49596978, 1, new byte[8]), new R(0x4C697E5A, 1, Build.Properties("objectGUID", 0x1234)), new R(0x1C4A276C, 1, new byte[8]) },
 				PackageTypes.ptRecolor, "Recolor", "file", null },
 			new object[] { new[] { new R(0xAC4F8687, 1, new byte[8]), new R(0x7BA3838C, 1, new byte[8]), new R(0xE519C933, 1, new byte[8]), new R(0xFC6EB1F7, 1, new byte[8]) },
