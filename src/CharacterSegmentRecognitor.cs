@@ -63,7 +63,7 @@ namespace Sims2Pack_Installer
             }
 
             // Age Data.  This exists with every nraw for a sim.  We can't be sure that it exists with an nhou (person with own head), because they may be teleport-only (no age data); also nhous are extremely uncommon.
-            if (entry.TypeID == (uint)0xAC598EAC)
+            if (entry.TypeID == 0xAC598EAC)
             {
                 _ageData = true;
 
@@ -94,7 +94,7 @@ namespace Sims2Pack_Installer
             }
 
             // CAT-catalogue-description
-            if (entry.TypeID == (uint)0x43545353)
+            if (entry.TypeID == 0x43545353)
             {
                 // Parse once and store the result on the entry, so later readers of the same entry
                 // get the loaded STRL.

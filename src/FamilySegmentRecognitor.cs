@@ -28,14 +28,14 @@ namespace Sims2Pack_Installer
 
         public override void Feed(PackageEntry entry)
         {
-            if (entry.TypeID == (uint)0x46414D49)
+            if (entry.TypeID == 0x46414D49)
             {
                 _family = true;
                 // Remembers the family instance, so later string lists must carry that same
                 // instance to be read.
                 uInst = entry.InstanceID;
             }
-            if (entry.TypeID == (uint)0x53545223)
+            if (entry.TypeID == 0x53545223)
             {//STRLs in a family package aren't always 0x1
                 if (entry.file == null)
                 {

@@ -68,7 +68,7 @@ namespace Sims2Pack_Installer
                     }
                     break;
 
-                case (uint)0xACA8EA06:     // roof data
+                case 0xACA8EA06:     // roof data
                     _roof = true;
                     break;
             }
