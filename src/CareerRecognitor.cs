@@ -58,7 +58,7 @@ namespace Sims2Pack_Installer
 				{
 					DatGen.Types.TS2.STRL strl = entry.file as DatGen.Types.TS2.STRL;
 					// Prefers language code 1, otherwise the first language.
-					int langNum = strl.Languages.IndexOfCode(0x0001);
+					int langNum = strl.Languages.IndexOfCode(Helper.StrlLanguageEncoding.English);
 					if (langNum == -1)
 						langNum = 0;
 					if(strl.Languages.Count > langNum) 

@@ -45,7 +45,7 @@ namespace Sims2Pack_Installer
 					if (entry.file is DatGen.Types.TS2.STRL)
 					{
 						DatGen.Types.TS2.STRL strl = entry.file as DatGen.Types.TS2.STRL;
-						int langNum = strl.Languages.IndexOfCode(0x0001);
+						int langNum = strl.Languages.IndexOfCode(Helper.StrlLanguageEncoding.English);
 						if (langNum == -1)
 							langNum = 0;
 						if(strl.Languages.Count > langNum) 

@@ -68,7 +68,7 @@ namespace Sims2Pack_Installer
 					DatGen.Types.TS2.STRL strl = entry.file as DatGen.Types.TS2.STRL;
 					// Prefers language code 1 and falls back to the first language; an empty table
 					// sets nothing.
-					int langNum = strl.Languages.IndexOfCode(0x0001);
+					int langNum = strl.Languages.IndexOfCode(Helper.StrlLanguageEncoding.English);
 					if (langNum == -1)
 						langNum = 0;
 					if(strl.Languages.Count > langNum) 
@@ -99,7 +99,7 @@ namespace Sims2Pack_Installer
 					DatGen.Types.TS2.STRL strl = entry.file as DatGen.Types.TS2.STRL;
 					// Инфо о классе СТРЛ можно узнать здесь https://www.modthesims.info/siteengine/activity.php?w=page&id=21&dlid=7847
 					// значения items приведены к тому, как в Sims2Pack. Он чаще других используется моддерами
-					int langNum = strl.Languages.IndexOfCode(0x0001);
+					int langNum = strl.Languages.IndexOfCode(Helper.StrlLanguageEncoding.English);
 					if (langNum == -1)
 						langNum = 0;
 					if((strl.Languages.Count > langNum) && (strl.Languages[langNum].Items.Count > 1)) 
